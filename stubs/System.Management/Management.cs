@@ -36,11 +36,6 @@ namespace System.Management
                 string[] names = lines.Length > 0 ? lines[0].Split('\t') : new string[0];
                 for (int i = 1; i < lines.Length; i++)
                 {
-                    if (lines[i].Length == 0)
-                    {
-                        continue;
-                    }
-
                     string[] values = lines[i].Split('\t');
                     var instance = new ManagementObject();
                     for (int column = 0; column < names.Length && column < values.Length; column++)
@@ -73,8 +68,7 @@ namespace System.Management
 
     public class ManagementObject
     {
-        // WMI property names ignore case.
-        public Dictionary<string, PropertyData> Properties { get; } = new Dictionary<string, PropertyData>(StringComparer.OrdinalIgnoreCase);
+        public Dictionary<string, PropertyData> Properties { get; } = new Dictionary<string, PropertyData>();
     }
 
     public class PropertyData
