@@ -59,12 +59,9 @@ namespace MireTra
             descriptionQuery = "SELECT * FROM Win32_SerialPort";
 
             // Create object
-            var device = new ManagementObjectSearcher(descriptionQuery);
-
+            using (var device = new ManagementObjectSearcher(descriptionQuery))
             // Take connected device in Object format
-
-            ManagementObjectCollection availableDevices = device.Get();
-
+            using (ManagementObjectCollection availableDevices = device.Get())
             // Scan collection and locate the device by its description
             using (var enumerator = availableDevices.GetEnumerator())
             {

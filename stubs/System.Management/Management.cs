@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 
 namespace System.Management
 {
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : IDisposable
     {
         private readonly string query;
 
@@ -49,9 +49,14 @@ namespace System.Management
 
             return new ManagementObjectCollection(instances);
         }
+
+        // Holds nothing to release; WMI's searcher does.
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObjectCollection
+    public class ManagementObjectCollection : IDisposable
     {
         private readonly List<ManagementObject> instances;
 
@@ -63,6 +68,11 @@ namespace System.Management
         public IEnumerator<object> GetEnumerator()
         {
             return instances.GetEnumerator();
+        }
+
+        // Holds nothing to release; WMI's collection does.
+        public void Dispose()
+        {
         }
     }
 
