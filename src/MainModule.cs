@@ -1,9 +1,6 @@
 using Microsoft.VisualBasic;
 using System;
 using System.Management;
-using Conversions = Microsoft.VisualBasic.CompilerServices.Conversions;
-using Operators = Microsoft.VisualBasic.CompilerServices.Operators;
-using ProjectData = Microsoft.VisualBasic.CompilerServices.ProjectData;
 
 namespace MireTra
 {
@@ -39,7 +36,7 @@ namespace MireTra
             string deviceMatched = getCOMforDevice(arguments[0].ToUpper());
             // An empty result is the only signal for no match, because a matched port never has an
             // empty DeviceID.
-            if (Operators.CompareString(deviceMatched, "", false) == 0)
+            if (deviceMatched.Length == 0)
             {
                 Console.Out.WriteLine("NOT_CONNECTED");
             }
@@ -51,7 +48,7 @@ namespace MireTra
         }
 
         // Gets COM port number for given device
-        public static string getCOMforDevice(object deviceDescription)
+        public static string getCOMforDevice(string deviceDescription)
         {
             string descriptionQuery = null;
             string returnCOM = "";
@@ -75,7 +72,7 @@ namespace MireTra
                     // The argument was upper-cased by the caller and the description is
                     // upper-cased here, so the prefix match ignores case; an empty prefix would
                     // match the first port.
-                    if (Description.ToUpper().StartsWith(Conversions.ToString(deviceDescription)))
+                    if (Description.ToUpper().StartsWith(deviceDescription))
                     {
                         returnCOM = DeviceID;
                         // Only the first matching port is returned, in the order WMI lists them.
