@@ -50,10 +50,9 @@ namespace MireTra
         // Gets COM port number for given device
         public static string getCOMforDevice(string deviceDescription)
         {
-            string descriptionQuery = null;
             string returnCOM = "";
             // Create query (Listing all of serial ports)
-            descriptionQuery = "SELECT * FROM Win32_SerialPort";
+            string descriptionQuery = "SELECT * FROM Win32_SerialPort";
 
             // Create object
             using (var device = new ManagementObjectSearcher(descriptionQuery))
